@@ -157,7 +157,7 @@ namespace WalkinService
                 d = GetEmpanelmentContactDetails(EmplContID);
                 if (d.Pan_No != "")
                 {
-                    string url = "https://partnerapi.example:8085/HerokuCommonAPI/getViewEnquirys?pancrd=" + d.Pan_No;
+                    string url = System.Configuration.ConfigurationManager.AppSettings["EnquiryApiUrl"] + d.Pan_No;
                     WebRequest request = WebRequest.Create(url);
                     string responsecode;
                     using (HttpWebResponse response = (HttpWebResponse)WebRequest.Create(url).GetResponse())
@@ -209,8 +209,8 @@ namespace WalkinService
         {
             Console.WriteLine(message);
             string timestamp = getLogText(type);
-            using (StreamWriter w = File.AppendText(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)
-                + "\\Logs\\" + getLogFileName()))
+            using (StreamWriter w = File.AppendText(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location),
+                "Logs", getLogFileName())))
             {
                 w.WriteLine(timestamp + "\t \t" + message);
             }
@@ -218,8 +218,8 @@ namespace WalkinService
 
         static void Log_Failed(string pan)
         {
-            using (StreamWriter w = File.AppendText(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location)
-                + "\\Logs\\" + getFailedPanLogFileName()))
+            using (StreamWriter w = File.AppendText(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location),
+                "Logs", getFailedPanLogFileName())))
             {
                 w.WriteLine(pan);
             }
