@@ -40,7 +40,7 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data.Sql
         public void AddParameter(DbCommand command, string name, SqlDbType dbType, ParameterDirection direction,
             string sourceColumn, DataRowVersion sourceVersion, object value)
         {
-            command.Parameters.Add(new MySqlParameter(name, value) { Direction = direction, SourceColumn = sourceColumn, SourceVersion = sourceVersion });
+            command.Parameters.Add(new MySqlParameter(name, value) { Direction = direction });
         }
     }
 }
