@@ -158,14 +158,13 @@ namespace WalkinService
                 if (d.Pan_No != "")
                 {
                     string url = System.Configuration.ConfigurationManager.AppSettings["EnquiryApiUrl"] + d.Pan_No;
-                    WebRequest request = WebRequest.Create(url);
-                    string responsecode;
+                    string responseText;
                     using (HttpWebResponse response = (HttpWebResponse)WebRequest.Create(url).GetResponse())
-                    using (StreamReader quoteResult = new StreamReader(response.GetResponseStream()))
+                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
                     {
-                        responsecode = quoteResult.ReadToEnd();
+                        responseText = reader.ReadToEnd();
                     }
-                    List<mBrokerEnquirySFDC> enquiries = Common.JSONDeSerialize<List<mBrokerEnquirySFDC>>(responsecode);
+                    List<mBrokerEnquirySFDC> enquiries = Common.JSONDeSerialize<List<mBrokerEnquirySFDC>>(responseText);
                     Log("Count", "Enquiries fetched " + enquiries.Count());
                     Log("Activity", "Deleting Broker Enquiries");
                     DeleteBrokerEnquiry(d.EmpanelmentID, EmplContID);
