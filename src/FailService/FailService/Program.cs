@@ -25,10 +25,10 @@ namespace WalkinService
             try
             {
                 Log("Start", "===========================================================================");
-                var reqQrs = dataAccess.GetDataSet("usp_GetBookingEmplID", ref dbCommand).Tables[0];
-                int totalCount = reqQrs.Rows.Count;
+                var bookingEmplIDs = dataAccess.GetDataSet("usp_GetBookingEmplID", ref dbCommand).Tables[0];
+                int totalCount = bookingEmplIDs.Rows.Count;
                 int i = 0;
-                foreach (DataRow dr in reqQrs.Rows)
+                foreach (DataRow dr in bookingEmplIDs.Rows)
                 {
                     i++;
                     Log("Progess", i + "/" + totalCount);
