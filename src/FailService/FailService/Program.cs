@@ -191,17 +191,17 @@ namespace WalkinService
 
         public static void AddBrokerEnquiry(mBrokerEnquiry obj)
         {
-            BrokerSFDCDataDAL Func = new BrokerSFDCDataDAL();
-            Func.BrokerEnquiryData(obj, "B");
+            BrokerSFDCDataDAL brokerDAL = new BrokerSFDCDataDAL();
+            brokerDAL.BrokerEnquiryData(obj, "B");
         }
 
         public static void DeleteBrokerEnquiry(string EmplID, string EmplContID)
         {
-            BrokerSFDCDataDAL Func = new BrokerSFDCDataDAL();
+            BrokerSFDCDataDAL brokerDAL = new BrokerSFDCDataDAL();
             mBrokerEnquiry obj = new mBrokerEnquiry();
             obj.EmplContID = EmplContID;
             obj.EmplID = EmplID;
-            Func.BrokerEnquiryData(obj, "A");
+            brokerDAL.BrokerEnquiryData(obj, "A");
         }
 
         static void Log(string type, string message)
