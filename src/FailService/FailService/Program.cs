@@ -151,13 +151,13 @@ namespace WalkinService
 
         private static void UpdateData(string EmplContID)
         {
-            mEmpanelmentContact d = null;
+            mEmpanelmentContact contact = null;
             try
             {
-                d = GetEmpanelmentContactDetails(EmplContID);
-                if (d.Pan_No != "")
+                contact = GetEmpanelmentContactDetails(EmplContID);
+                if (contact.Pan_No != "")
                 {
-                    string url = System.Configuration.ConfigurationManager.AppSettings["EnquiryApiUrl"] + d.Pan_No;
+                    string url = System.Configuration.ConfigurationManager.AppSettings["EnquiryApiUrl"] + contact.Pan_No;
                     string responseText;
                     using (HttpWebResponse response = (HttpWebResponse)WebRequest.Create(url).GetResponse())
                     using (StreamReader reader = new StreamReader(response.GetResponseStream()))
@@ -167,23 +167,23 @@ namespace WalkinService
                     List<mBrokerEnquirySFDC> enquiries = Common.JSONDeSerialize<List<mBrokerEnquirySFDC>>(responseText);
                     Log("Count", "Enquiries fetched " + enquiries.Count());
                     Log("Activity", "Deleting Broker Enquiries");
-                    DeleteBrokerEnquiry(d.EmpanelmentID, EmplContID);
+                    DeleteBrokerEnquiry(contact.EmpanelmentID, EmplContID);
                     Log("Activity", "Adding Broker Enquiries");
                     foreach (mBrokerEnquirySFDC enq in enquiries)
                     {
                         var obj = enq.ToBrokerEnquiry();
                         obj.EmplContID = EmplContID;
-                        obj.EmplID = d.EmpanelmentID;
+                        obj.EmplID = contact.EmpanelmentID;
                         AddBrokerEnquiry(obj);
                     }
                 }
             }
             catch (Exception ex)
             {
-                if (d != null)
+                if (contact != null)
                 {
-                    Log_Failed(d.Pan_No);
-                    failedPanNo.Add(d.Pan_No);
+                    Log_Failed(contact.Pan_No);
+                    failedPanNo.Add(contact.Pan_No);
                 }
                 Log("Error", ex.Message + "\tStack error:" + ex.StackTrace);
             }
