@@ -61,14 +61,13 @@ namespace WalkingService
         /// <param name="nameTypeValue">Name Type Value Array</param>
         private void BuildSqlParameterArray(SqlDatabase sqlDatabase, ref DbCommand dbCommand, params Object[] nameTypeValue)
         {
-            int length = nameTypeValue.Length;
-            int tmp = length / 4;
+            int paramCount = nameTypeValue.Length / 4;
             int k = 0;
             int i = 0;
 
             //Repeate through the paramater array
             //Increment the array index by 4, to get the name, type, value and direction of the sql parameter
-            while (k < tmp)
+            while (k < paramCount)
             {
                 string paramName = (string)nameTypeValue[i];
                 SqlDbType paramType = (SqlDbType)nameTypeValue[i + 1];
