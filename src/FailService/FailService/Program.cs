@@ -228,8 +228,7 @@ namespace WalkinService
         {
             if (type != "")
             {
-                string timestamp = "[" + DateTime.Now.ToString() + "]";
-                return timestamp;
+                return "[" + DateTime.Now.ToString() + "]";
             }
             else
                 return "";
